@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class HardcoreControl : MonoBehaviour {
+
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelButton : MonoBehaviour 
+{
+	public Button button;
+	public Image block_image;
+	public Text label;
+	bool opened;
+
+	public int id;
+    public int line;
+
+    int curLine = 0;
+
+	public void OnEnable()
+	{
+        transform.GetChild(2).GetComponent<Image>().enabled = false;
+
+		id = transform.GetSiblingIndex()+1;
+        curLine = StaticData.CurrentLine;
+        int num = 0;
+        switch (curLine)
+        {
+            case 1:
+                num = StaticData.LastUsLevel;
+                Debug.Log(num);
+                break;
+            case 2:
+                num = StaticData.LastGerLevel;
+                Debug.Log(num);
+                break;
+            case 3:
+                num = StaticData.LastUkLevel;
+                Debug.Log(num);
+                break;
+        }
+        
+		label.text = "Mission " + id; 
+		if (id <= num)
+		{
+            Open();
+		}
+
+        if (id == 1)
+        {
+            Open();
+        }
+
+	}
+
+	public void Open()
+	{
+		block_image.enabled = false;
+		button.enabled = true;
+		label.enabled = true;
+        GetComponent<Button>().interactable = true;
+		label.text = "Mission " + id;
+
+        transform.GetChild(2).GetComponent<Image>().enabled = true;
+	}
+}
