@@ -140,7 +140,7 @@ public class GameEvents : MonoBehaviour {
 
 	void FreeRideEventsOnNewNode(SubwayNode node) {
 		if(!mission.freeride) return;
-		if(node.type == SubwayNode.Type.CollidingNode) return;
+		if(node.type == NodeType.CollidingNode) return;
 
 		if(time_to_next_semaphore <= 0 && !semaphore.Active) {
 			semaphore.transform.position = node.transform.TransformPoint(MC.revers? node.WayPointRevers[node.WayPointRevers.Length-1]: node.WayPointDirect[node.WayPointDirect.Length-1]);
@@ -151,7 +151,7 @@ public class GameEvents : MonoBehaviour {
 			if(speed_limit.Active) {
 				speed_limit.Hide();
 				time_to_next_speed_limit = Random.Range(180, 240);
-			} else if (node.type != SubwayNode.Type.CollidingNode && node.prev.type != SubwayNode.Type.CollidingNode && node.next.type != SubwayNode.Type.CollidingNode) 
+			} else if (node.type != NodeType.CollidingNode && node.prev.type != NodeType.CollidingNode && node.next.type != NodeType.CollidingNode) 
 				speed_limit.Activate();
 		}
 	}

@@ -640,7 +640,7 @@ public class MainController : MonoBehaviour
 
         events.OnEnterStation(station_now);
         station_now.GetStopSign(!revers).SetActive(true);
-        Transform t = station_now.GetExitPoint(!revers);
+        station_now.GetExitPoint(!revers);
 
         snd_controller.EnterStation();
     }

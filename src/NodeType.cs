@@ -1,7 +1,8 @@
 /*
- * Declares the NodeType values Station, Tunnel and Finish.
+ * Declares the NodeType values Station, Tunnel, Finish and CollidingNode. The line data stores
+ * them by number, so new values go last.
  */
 using UnityEngine;
 
 
-public enum NodeType { Station, Tunnel, Finish }
+public enum NodeType { Station, Tunnel, Finish, CollidingNode }

@@ -104,6 +104,7 @@ namespace VALRABEX.Plugins.RewardSpin
         }
         public void ApplyReward()
         {
+            rewardSpinUIHandler.AddMoney(rewardCount);
         }
 
         public void AddMoney(int count)
