@@ -72,7 +72,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += FrameLength;
             List<MonoBehaviour> fresh;
-            while ((fresh = Behaviours().Where(b => !b.started).OrderBy(b => b.order).ToList()).Count > 0)
+            while ((fresh = Behaviours().Where(b => !b.started && b.isActiveAndEnabled).OrderBy(b => b.order).ToList()).Count > 0)
                 foreach (MonoBehaviour b in fresh)
                     if (!b.started && b.isActiveAndEnabled) { b.started = true; Send(b, "Start"); }
             if (Time.timeScale > 0f)
@@ -96,6 +96,12 @@ namespace UnityEngine
         public static void EndOfFrame()
         {
             if (pendingScene != null) LoadScene(pendingScene);
+        }
+
+        /// <summary>The objects at the top of the hierarchy, in the order they were made.</summary>
+        public static List<GameObject> Roots()
+        {
+            return objects.Where(o => o.transform.parent == null).ToList();
         }
 
         internal static IEnumerable<GameObject> ActiveObjects()
