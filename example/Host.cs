@@ -41,7 +41,8 @@ namespace Example
         public static string Execute(string line)
         {
             string[] words = line.Trim().Split(' ');
-            string scene = Engine.ActiveScene, rest = string.Join(" ", words.Skip(1));
+            int loads = Engine.SceneLoads;
+            string rest = string.Join(" ", words.Skip(1));
             string result = "";
             switch (words[0])
             {
@@ -81,8 +82,8 @@ namespace Example
                     return "commands: click PATH, slide PATH VALUE, run SECONDS, show, place X Y Z, turn DEGREES, drag X Y X2 Y2, release, quit\n";
             }
             if (words[0] != "run") Engine.Frame();
-            if (Engine.ActiveScene != scene) Engine.Frame();
-            return Engine.ActiveScene != scene ? result + "Scene " + Engine.ActiveScene + "\n" : result;
+            if (Engine.SceneLoads != loads) Engine.Frame();
+            return Engine.SceneLoads != loads ? result + "Scene " + Engine.ActiveScene + "\n" : result;
         }
 
         static bool Visible(GameObject go)

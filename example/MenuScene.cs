@@ -38,7 +38,7 @@ namespace Example
 
             Label("Gold", ui, "0");
             Btn("FreeGames", ui, menu.FreeGames);
-            Btn("Settings", ui, Show(settings, true));
+            Btn("Options", ui, Show(settings, true));
             Btn("Clear", ui, menu.Clear);
             Btn("Arcade", settings.transform, () => menu.ChooseSetting(1), Show(settings, false));
             Btn("Hardcore", settings.transform, () => menu.ChooseSetting(2), Show(settings, false));
@@ -199,7 +199,7 @@ namespace Example
             setup.spinDurationMin = 2;
             setup.spinDurationMax = 4;
             script.spinWheelSetup = setup;
-            handler.spinWheelBtn = new[] { Btn("Wheel", ui) };
+            handler.spinWheelBtn = new[] { Btn("Fortune", ui) };
             handler.panel = Ui("Wheel", ui, false);
             handler.moneyText = Label("Gold", handler.panel.transform);
             Ui("SpinWheel", handler.panel.transform).AddComponent<SpinWheel>();

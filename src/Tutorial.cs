@@ -177,7 +177,8 @@ public class Tutorial : MonoBehaviour {
 		}
 
 		gameObject.SetActive(true);
-		lvl = StaticData.CurrentLevel;
+		first_time = StaticData.first_time;
+		lvl = first_time ? 0 : StaticData.CurrentLevel;
 
 		part = 0;
 

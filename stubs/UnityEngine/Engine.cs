@@ -27,6 +27,8 @@ namespace UnityEngine
         /// <summary>Exceptions that the scripts threw: Unity logs them and goes on, and so does this loop.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static string ActiveScene { get; private set; }
+        /// <summary>How many scenes were loaded, reloads of the same scene included.</summary>
+        public static int SceneLoads { get; private set; }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -36,6 +38,7 @@ namespace UnityEngine
             pendingScene = null;
             foreach (GameObject go in objects.Where(o => o.transform.parent == null && !kept.Contains(o)).ToList()) Destroy(go);
             ActiveScene = name;
+            SceneLoads++;
             deferred = true;
             try { scenes[name](); }
             finally { deferred = false; }
