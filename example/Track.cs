@@ -2,6 +2,7 @@
 // their waypoints, keys, rails and stations, and the consists of carriages.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using static Example.Build;
 
@@ -31,12 +32,23 @@ namespace Example
             return data;
         }
 
+        // A finish is a balloon loop: the way goes out from the piece's end and comes back to it, so
+        // that the run goes on the other way.
+        static RailData Loop()
+        {
+            float[] x = { 0, 0, 0, 5, 8, 7, 3, -3, -7, -8, -5, 0, 0, 0 }, z = { 0, 10, 20, 28, 36, 44, 49, 49, 44, 36, 28, 20, 10, 0 };
+            RailData data = ScriptableObject.CreateInstance<RailData>();
+            data.Write(x.Select((v, i) => new Vector3(v, 0, z[i])).ToArray(), x.Select((v, i) => new Vector3(v, 0, FinishLength - z[i])).ToArray());
+            data.log = "";
+            return data;
+        }
+
         static SubwayNode Piece(string name, Transform parent, NodeType type, float length, string log = "")
         {
             GameObject go = Obj(name, parent);
             SubwayNode node = go.AddComponent<SubwayNode>();
             node.type = type;
-            node.data = Rails(length, log);
+            node.data = type == NodeType.Finish ? Loop() : Rails(length, log);
             Obj("EnterKey", go.transform);
             Obj("ExitKey", go.transform, 0, 0, length);
             MeshCollider bed = Obj("Bed", go.transform).AddComponent<MeshCollider>();

@@ -55,6 +55,7 @@ static class Play
         string said = string.Concat(commands.Select(Host.Execute));
         Assert.DoesNotContain("cannot be clicked", said);
         Assert.DoesNotContain("no button", said);
+        Assert.Equal("", string.Join("\n", Engine.Exceptions));
         return said;
     }
 
@@ -89,19 +90,20 @@ static class Play
     public static MainController Mc { get { return MainController.Instance; } }
     public static float Z { get { return Mc.player.transform.position.z; } }
 
-    /// <summary>How far ahead the nearest shown stop sign stands, or null.</summary>
+    /// <summary>How far ahead the next shown stop sign stands, or null.</summary>
     public static float? Sign()
     {
-        Transform sign = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Where(t => t.name == "StopSign")
-            .OrderBy(t => Math.Abs(Mc.player.transform.InverseTransformPoint(t.position).z)).FirstOrDefault();
-        return sign == null ? (float?)null : Mc.player.transform.InverseTransformPoint(sign.position).z;
+        return Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Where(t => t.name == "StopSign")
+            .Select(t => (float?)Mc.player.transform.InverseTransformPoint(t.position).z).Where(z => z > -2f).Min();
     }
 
-    /// <summary>Drives on slowly to the next stop sign and stops by it, or stops `shortBy` metres before it.</summary>
+    /// <summary>Drives on to the next stop sign and stops by it, or `shortBy` metres before it.</summary>
     public static void StopAtSign(float shortBy = 0f)
     {
-        Do("slide UI/Controls/Arcade/Brake 0", "slide UI/Controls/Arcade/Speed 0.15");
-        for (int i = 0; i < 20000 && (Sign() == null || Sign() > shortBy + 0.6f); i++) Engine.Frame();
+        Do("slide UI/Controls/Arcade/Brake 0", "slide UI/Controls/Arcade/Speed 0.6");
+        for (int i = 0; i < 20000 && (Sign() == null || Sign() > shortBy + 80f); i++) Engine.Frame();
+        Do("slide UI/Controls/Arcade/Speed 0.15");
+        for (int i = 0; i < 20000 && Sign() > shortBy + 0.6f; i++) Engine.Frame();
         Do("slide UI/Controls/Arcade/Speed 0", "slide UI/Controls/Arcade/Brake 1", "run 0.5");
     }
 
@@ -109,6 +111,6 @@ static class Play
     public static void DriveTo(float z, float speed = 0.6f)
     {
         Do("slide UI/Controls/Arcade/Brake 0", "slide UI/Controls/Arcade/Speed " + speed);
-        for (int i = 0; i < 50000 && Z < z && Engine.ActiveScene == "Game" && !Active("UI/Win") && !Active("UI/Lose"); i++) Engine.Frame();
+        for (int i = 0; i < 50000 && Z < z && Engine.ActiveScene == "Game" && Time.timeScale > 0f; i++) Engine.Frame();
     }
 }
