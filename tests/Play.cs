@@ -81,7 +81,12 @@ static class Play
         if (Active("Menu/DailyReward")) Do("click Menu/DailyReward/Close");
         if (!Active("Menu/Mode")) Do("click Menu/Line/Back");
         if (mission == 0) Do("click Menu/Mode/FreeRide", "click Menu/Line/Line " + line);
-        else Do("click Menu/Mode/Missions", "click Menu/MissionLines/Group " + (line + 1) / 2 + "/Line " + line, "click Menu/Level/Missions/Mission " + mission);
+        else
+        {
+            Do("click Menu/Mode/Missions");
+            if (line > 2) Do("click Menu/MissionLines/Next");
+            Do("click Menu/MissionLines/Group " + (line + 1) / 2 + "/Line " + line, "click Menu/Level/Missions/Mission " + mission);
+        }
         Do("click Menu/SelectTrain/Trains/Train " + train + "/Select", "click Menu/SelectTrain/Trains/Train " + train + "/Go");
         Assert.Equal("Game", Engine.ActiveScene);
         while (Active("UI/Tutorial")) Do("click UI/Tutorial/Next");
