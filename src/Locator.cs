@@ -23,11 +23,13 @@ public class Locator : MonoBehaviour
     [ContextMenu("SaveDirect")]
     public void SaveDirectWayPoints()
     {
+        output.DirectWayPoints = GetDirectionals();
     }
 
     [ContextMenu("SaveRevers")]
     public void SaveReversWayPoints()
     {
+        output.ReversWayPoints = GetRevers();
     }
 
     [ContextMenu("Generate")]

@@ -193,6 +193,7 @@ public class SubwayGenerator : MonoBehaviour
         else
         {
             line_info = new SubwayData.LineInfo();
+            line_info.Name = line_name;
             DATA.Lines.Add(line_info);
         }
         line_info.Nodes = new List<SubwayData.SubwayNodeGenerationData>();

@@ -32,7 +32,7 @@ public class GameTests
     }
 
     [Fact]
-    public void TheLeversDriveAndBrakeTheTrainAndTheGaugesFollow()
+    public void AFreeRideFromTheMenuDrivesOnTheLeversAndTheGaugesFollow()
     {
         Play.Launch();
         Play.Game(1, 0);
