@@ -294,18 +294,8 @@ public class MenuTests
         Play.Do("click UI/Controls/Pause", "click UI/Pause/Restart", "click UI/Tutorial/Next");
         Assert.Contains("Ad: interstitial", Play.Printed("run 2.1"));
         MainController mc = Play.Mc;
-        Assert.Contains("Ad: interstitial", Capture(mc.Win));
-        Assert.Contains("Ad: interstitial", Capture(mc.Lose));
-    }
-
-    static string Capture(Action action)
-    {
-        System.IO.TextWriter console = Console.Out;
-        System.IO.StringWriter output = new System.IO.StringWriter();
-        Console.SetOut(output);
-        try { action(); }
-        finally { Console.SetOut(console); }
-        return output.ToString();
+        Assert.Contains("Ad: interstitial", Play.Printed(mc.Win));
+        Assert.Contains("Ad: interstitial", Play.Printed(mc.Lose));
     }
 
     [Fact]

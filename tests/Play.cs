@@ -62,10 +62,17 @@ static class Play
     /// <summary>What the commands print, the game's own console lines (OpenURL, ads) included.</summary>
     public static string Printed(params string[] commands)
     {
+        string said = null;
+        string printed = Printed(() => said = Do(commands));
+        return printed + said;
+    }
+
+    public static string Printed(Action action)
+    {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
-        try { output.Write(Do(commands)); }
+        try { action(); }
         finally { Console.SetOut(console); }
         return output.ToString();
     }
