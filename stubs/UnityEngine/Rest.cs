@@ -46,7 +46,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { triggers.Add(name); }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
     }
 
     public class Mesh : Object { }
@@ -69,7 +68,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
     }
 
     public static class RenderSettings
@@ -100,7 +98,6 @@ namespace UnityEngine
     public class WWW
     {
         public readonly byte[] bytes = new byte[0];
-        public readonly string error;
 
         public WWW(string url)
         {
@@ -110,10 +107,9 @@ namespace UnityEngine
                 else using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
                     bytes = http.GetByteArrayAsync(url).Result;
             }
-            catch (Exception e) { error = e.Message; }
+            catch (Exception e) { Debug.Log("WWW " + url + ": " + e.Message); }
         }
 
-        public bool isDone { get { return true; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         // The size is read from a PNG's header; the pixels are not decoded.
         public Texture2D texture
