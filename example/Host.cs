@@ -43,7 +43,6 @@ namespace Example
             string[] words = line.Trim().Split(' ');
             int loads = Engine.SceneLoads;
             string rest = string.Join(" ", words.Skip(1));
-            string result = "";
             switch (words[0])
             {
                 case "click":
@@ -83,7 +82,7 @@ namespace Example
             }
             if (words[0] != "run") Engine.Frame();
             if (Engine.SceneLoads != loads) Engine.Frame();
-            return Engine.SceneLoads != loads ? result + "Scene " + Engine.ActiveScene + "\n" : result;
+            return Engine.SceneLoads != loads ? "Scene " + Engine.ActiveScene + "\n" : "";
         }
 
         static bool Visible(GameObject go)
