@@ -296,6 +296,11 @@ public class MenuTests
         MainController mc = Play.Mc;
         Assert.Contains("Ad: interstitial", Play.Printed(mc.Win));
         Assert.Contains("Ad: interstitial", Play.Printed(mc.Lose));
+
+        Play.Do("click UI/Lose/Menu", "click Menu/Level/Back", "click Menu/MissionLines/Back");
+        Play.Game(1, 0);
+        Play.Do("run 2.1");
+        Assert.Contains("Ad: interstitial", Play.Printed(() => Play.StopAtSign()));
     }
 
     [Fact]

@@ -105,6 +105,24 @@ public class MissionTests
     }
 
     [Fact]
+    public void MissionsOfTheOtherLinesAreWonAndLostToo()
+    {
+        Play.LaunchSaved("line", 3, "gerLevel", 2, "ukLevel", 2);
+        Play.Game(2, 2);
+        for (int i = 0; i < 3; i++) Play.StopAtSign();
+        Assert.True(Play.Active("UI/Win"));
+        Play.Do("click UI/Win/Restart", "click UI/Tutorial/Next");
+        Play.DriveTo(900f);
+        Assert.True(Play.Active("UI/Lose"));
+
+        Play.Do("click UI/Lose/Menu", "click Menu/Level/Back", "click Menu/MissionLines/Back");
+        Play.Game(3, 2);
+        for (int i = 0; i < 3; i++) Play.StopAtSign();
+        Assert.True(Play.Active("UI/Win"));
+        Assert.Equal("120", Play.Text("UI/Win/Reward"));
+    }
+
+    [Fact]
     public void SkippingAStationThatMayNotBeSkippedLoses()
     {
         Play.LaunchSaved("usLevel", 6);
@@ -225,6 +243,6 @@ public class MissionTests
         Play.Do("click UI/Win/Restart", "click UI/Tutorial/Next");
         Play.Mc.Win();
         Assert.False(Play.Active("UI/RateUs"));
-        Assert.False(new TalroDor.VSRATE.GraphicIgnoreRaycast().IsRaycastLocationValid(Vector2.zero, null));
+        Assert.False(Play.Get<TalroDor.VSRATE.GraphicIgnoreRaycast>("UI/RateUs/Glow").IsRaycastLocationValid(Vector2.zero, null));
     }
 }
