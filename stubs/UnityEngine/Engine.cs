@@ -92,12 +92,6 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Behaviours().ToList())
                 foreach (Coroutine c in b.coroutines.ToList())
                     if (b.gameObject.activeInHierarchy && c.Ready) c.Step();
-            EndOfFrame();
-        }
-
-        /// <summary>Carries out a scene load that the scripts asked for.</summary>
-        public static void EndOfFrame()
-        {
             if (pendingScene != null) LoadScene(pendingScene);
         }
 
