@@ -122,7 +122,11 @@ namespace Example
                 ToggleButton toggle = doors.gameObject.AddComponent<ToggleButton>();
                 doors.onClick.AddListener(toggle.Click);
                 if (set == mc.arcadeControls) { mc.revers_direction = switcher; mc.doors_button = toggle; }
-                else mc.doors_button_hardcore = toggle;
+                else
+                {
+                    mc.doors_button_hardcore = toggle;
+                    direction.onClick.AddListener(() => mc.ChangeDirection(switcher));
+                }
                 Btn("Lights", t, mc.Lights);
                 Btn("Camera", t, () => mc.SwapCamera(-1));
             }

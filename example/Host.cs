@@ -1,13 +1,16 @@
 // The host's part: registers the scene builders, starts the game in the Menu scene and carries out
 // the player's commands.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using DigitalRuby.RainMaker;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
 
 namespace Example
 {
@@ -35,7 +38,13 @@ namespace Example
             Engine.Frame();
         }
 
+        const string Commands = "commands: click PATH, slide PATH VALUE, run SECONDS, show, place X Y Z, turn DEGREES, drag X Y X2 Y2, release, quit\n";
+        /// <summary>How many numbers each command takes after its name.</summary>
+        static readonly Dictionary<string, int> Numbers = new Dictionary<string, int> { { "run", 1 }, { "place", 3 }, { "turn", 1 }, { "drag", 4 } };
+        static readonly Dictionary<Color, string> Colours = new Dictionary<Color, string> { { Color.red, "red" }, { Color.green, "green" }, { Color.yellow, "yellow" } };
+
         static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+        static bool IsNumber(string s) { float n; return float.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out n); }
 
         /// <summary>Carries out one command and returns what it prints.</summary>
         public static string Execute(string line)
@@ -43,6 +52,10 @@ namespace Example
             string[] words = line.Trim().Split(' ');
             int loads = Engine.SceneLoads;
             string rest = string.Join(" ", words.Skip(1));
+            int count;
+            if (Numbers.TryGetValue(words[0], out count) && (words.Length != count + 1 || !words.Skip(1).All(IsNumber))
+                || words[0] == "slide" && (words.Length < 3 || !IsNumber(words.Last())))
+                return Commands;
             switch (words[0])
             {
                 case "click":
@@ -78,7 +91,7 @@ namespace Example
                     UnityEngine.Object.FindObjectOfType<JoystickDraw>().OnPointerUp(new PointerEventData());
                     break;
                 default:
-                    return "commands: click PATH, slide PATH VALUE, run SECONDS, show, place X Y Z, turn DEGREES, drag X Y X2 Y2, release, quit\n";
+                    return Commands;
             }
             if (words[0] != "run") Engine.Frame();
             if (Engine.SceneLoads != loads) Engine.Frame();
@@ -106,6 +119,8 @@ namespace Example
                 sb.AppendFormat("Train at {0}, {1:F1} km/h\n", mc.player.transform.position, mc.kmh);
                 foreach (GameObject sign in Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>()).Where(t => t.name == "StopSign").Select(t => t.gameObject))
                     sb.AppendFormat("Stop sign {0:F1} m\n", mc.player.transform.InverseTransformPoint(sign.transform.position).z);
+                RainScript rain = UnityEngine.Object.FindObjectOfType<RainScript>();
+                sb.AppendFormat("Sky {0}, light {1:F2}, {2}\n", RenderSettings.skybox.name, mc.global_light.intensity, rain.RainFall.activeSelf ? "rain" : "dry");
                 if (mc.fpsController.activeSelf) sb.AppendFormat("Walking at {0}, facing {1:F0}\n", mc.fpsController.transform.position, mc.fpsController.transform.eulerAngles.y);
             }
             return sb.ToString();
@@ -129,6 +144,9 @@ namespace Example
             if (map != null && !map.Empty) sb.AppendFormat("{0}: {1} in {2:F0}\n", path, map.label.text, map.station.anchoredPosition.y * map.multipler);
             Image image = go.GetComponent<Image>();
             if (image != null && image.fillAmount < 1f) sb.AppendFormat("{0}: {1:P0}\n", path, image.fillAmount);
+            string colour;
+            if (image != null && Colours.TryGetValue(image.color, out colour)) sb.AppendLine(path + ": " + colour);
+            if (image != null && image.enabled && go.GetComponent<Joystick>() != null) sb.AppendFormat("{0} at {1}\n", path, t.position);
             foreach (Transform child in t.Cast<Transform>()) Describe(child, sb);
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using Example;
 using UnityEngine;
 using UnityEngine.UI;
 using VALRABEX.Plugins.DailyReward;
@@ -23,6 +24,7 @@ public class FreeRideTests
         Assert.True(Play.Active("UI/Semaphore"));
         Assert.EndsWith(" m", Play.Text("UI/Semaphore/Distance"));
         Until(() => Play.Get<Image>("UI/Semaphore/Light").color == Color.red, 3000);
+        Assert.Contains("UI/Semaphore/Light: red\n", Host.Show());
         int gold = StaticData.gold;
         Play.Do("slide UI/Controls/Arcade/Brake 0", "slide UI/Controls/Arcade/Speed 1");
         Until(() => !Play.Mc.events.semaphore.Active, 1000);

@@ -1,5 +1,6 @@
 using System.Linq;
 using DigitalRuby.RainMaker;
+using Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -58,6 +59,17 @@ public class GameTests
 
         Play.Do("click UI/Controls/Arcade/Lights");
         Assert.False(Play.Mc.lights[0].enabled);
+    }
+
+    [Fact]
+    public void AMistypedCommandPrintsTheCommandsAndTheGameGoesOn()
+    {
+        Play.Launch();
+        Play.Game(1, 0);
+        foreach (string command in new[] { "run", "run x", "slide UI/Controls/Arcade/Speed", "place 1 2" })
+            Assert.StartsWith("commands: ", Host.Execute(command));
+        Play.Do("slide UI/Controls/Arcade/Speed 0.5", "run 1");
+        Assert.True(Play.Z > 0f);
     }
 
     [Fact]

@@ -150,6 +150,9 @@ public class MenuTests
         Play.Game(1, 0);
         Assert.True(Play.Active("UI/Controls/Hardcore"));
         Assert.False(Play.Active("UI/Controls/Arcade"));
+        Play.Do("click UI/Controls/Hardcore/Direction", "slide UI/Controls/Hardcore/Speed 0.5", "run 2");
+        Assert.Equal(new Vector2(0, -20), Play.Get<RectTransform>("UI/Controls/Hardcore/Direction/Knob").anchoredPosition);
+        Assert.True(Play.Mc.kmh < 0f);
         Play.Do("click UI/Controls/Pause", "click UI/Pause/Arcade");
         Assert.True(Play.Active("UI/Controls/Arcade"));
         Assert.False(Play.Active("UI/Controls/Hardcore"));

@@ -1,5 +1,6 @@
 using System.Linq;
 using DigitalRuby.RainMaker;
+using Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -212,11 +213,13 @@ public class MissionTests
         Assert.True(Play.Active("Rain/RainFall"));
         Assert.True(Play.Get<AudioSource>("Rain").isPlaying);
         Assert.True(Play.Get<AudioSource>("Rain").loop);
+        Assert.Contains("Sky Night, light 0.25, rain\n", Host.Show());
 
         Play.Do("click UI/Controls/Pause", "click UI/Pause/Menu", "click Menu/Level/Missions/Mission 1", "click Menu/SelectTrain/Trains/Train 1/Go", "click UI/Tutorial/Next", "run 0.6");
         Assert.Equal("Day", RenderSettings.skybox.name);
         Assert.Equal(1f, Play.Mc.global_light.intensity);
         Assert.False(Play.Active("Rain/RainFall"));
+        Assert.Contains("Sky Day, light 1.00, dry\n", Host.Show());
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -51,8 +52,10 @@ public class OnFootTests
         Assert.True(Play.Get<Image>("UI/Touch/Joystick").enabled);
         Assert.True(Play.Get<Image>("UI/Touch/Back").enabled);
         Assert.Equal(new Vector3(150, 100, 0), Engine.Find("UI/Touch/Joystick").transform.position);
+        Assert.Contains("UI/Touch/Joystick at (150.0, 100.0, 0.0)\n", Host.Show());
         Play.Do("release");
         Assert.False(Play.Get<Image>("UI/Touch/Joystick").enabled);
+        Assert.DoesNotContain("UI/Touch/Joystick", Host.Show());
         Assert.Equal(new Vector3(100, 100, 0), Engine.Find("UI/Touch/Joystick").transform.position);
     }
 

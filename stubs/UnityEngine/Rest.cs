@@ -126,7 +126,7 @@ namespace UnityEngine
     /// <summary>Kept in the JSON file at FilePath, written on each change.</summary>
     public static class PlayerPrefs
     {
-        public static string FilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "subway-driver", "prefs.json");
+        public static string FilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "subway-driver", "prefs.json");
         static Dictionary<string, string> values;
         static string loadedFrom;
 
