@@ -101,9 +101,18 @@ namespace UnityEngine
             return objects.Where(o => o.transform.parent == null).ToList();
         }
 
+        /// <summary>The active objects in the order they were made, found by one walk down from the roots.</summary>
         internal static IEnumerable<GameObject> ActiveObjects()
         {
-            return objects.Where(o => o.activeInHierarchy).ToList();
+            HashSet<GameObject> active = new HashSet<GameObject>();
+            Stack<Transform> open = new Stack<Transform>(objects.Where(o => o.transform.parent == null && o.activeSelf).Select(o => o.transform));
+            while (open.Count > 0)
+            {
+                Transform t = open.Pop();
+                active.Add(t.gameObject);
+                foreach (Transform child in t.children) if (child.gameObject.activeSelf) open.Push(child);
+            }
+            return objects.Where(active.Contains).ToList();
         }
 
         static List<MonoBehaviour> Behaviours()

@@ -82,10 +82,17 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider> all = Colliders();
+            Dictionary<Collider, Vector3[]> bounds = new Dictionary<Collider, Vector3[]>();
+            foreach (Collider c in all)
+            {
+                Vector3 min, max;
+                c.WorldBounds(out min, out max);
+                bounds[c] = new[] { min, max };
+            }
             HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
             foreach (Collider trigger in all.Where(c => c.isTrigger))
                 foreach (Collider other in all)
-                    if (other != trigger && other.transform.root != trigger.transform.root && Overlap(trigger, other))
+                    if (other != trigger && other.transform.root != trigger.transform.root && Overlap(bounds[trigger], bounds[other]))
                         now.Add(Tuple.Create(trigger, other));
             foreach (Tuple<Collider, Collider> pair in now.Where(p => !touching.Contains(p)).ToList())
                 Tell(pair, "OnTriggerEnter");
@@ -95,12 +102,10 @@ namespace UnityEngine
             touching.UnionWith(now);
         }
 
-        static bool Overlap(Collider a, Collider b)
+        /// <summary>Whether two world bounds (min, max) overlap.</summary>
+        static bool Overlap(Vector3[] a, Vector3[] b)
         {
-            Vector3 amin, amax, bmin, bmax;
-            a.WorldBounds(out amin, out amax);
-            b.WorldBounds(out bmin, out bmax);
-            return amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y && amin.z <= bmax.z && bmin.z <= amax.z;
+            return a[0].x <= b[1].x && b[0].x <= a[1].x && a[0].y <= b[1].y && b[0].y <= a[1].y && a[0].z <= b[1].z && b[0].z <= a[1].z;
         }
 
         static void Tell(Tuple<Collider, Collider> pair, string message)
