@@ -17,13 +17,15 @@ namespace Example
 
     public static class Track
     {
-        public const float TunnelLength = 100f, StationLength = 200f, FinishLength = 50f;
+        public const float TunnelLength = 600f, StationLength = 200f, FinishLength = 50f;
 
+        // A waypoint every 2.5 m: the run goes on to the next piece at a piece's second-to-last
+        // waypoint, so that a piece's length holds for the run within a few metres.
         static RailData Rails(float length, string log = "")
         {
             RailData data = ScriptableObject.CreateInstance<RailData>();
             List<Vector3> points = new List<Vector3>();
-            for (float z = 0; z <= length; z += 10f) points.Add(new Vector3(0, 0, z));
+            for (float z = 0; z <= length; z += 2.5f) points.Add(new Vector3(0, 0, z));
             Vector3[] direct = points.ToArray();
             points.Reverse();
             data.Write(direct, points.ToArray());
@@ -36,7 +38,7 @@ namespace Example
         // that the run goes on the other way.
         static RailData Loop()
         {
-            float[] x = { 0, 0, 0, 5, 8, 7, 3, -3, -7, -8, -5, 0, 0, 0 }, z = { 0, 10, 20, 28, 36, 44, 49, 49, 44, 36, 28, 20, 10, 0 };
+            float[] x = { 0, 0, 0, 0, 5, 8, 7, 3, -3, -7, -8, -5, 0, 0, 0, 0 }, z = { 0, 2.5f, 10, 20, 28, 36, 44, 49, 49, 44, 36, 28, 20, 10, 2.5f, 0 };
             RailData data = ScriptableObject.CreateInstance<RailData>();
             data.Write(x.Select((v, i) => new Vector3(v, 0, z[i])).ToArray(), x.Select((v, i) => new Vector3(v, 0, FinishLength - z[i])).ToArray());
             data.log = "";
@@ -66,7 +68,7 @@ namespace Example
             for (int i = 0; i < 4; i++)
             {
                 p.tunnels[i] = Piece("Tunnel " + (i + 1), root, NodeType.Tunnel, TunnelLength, i == 1 ? "some_train_enable" : "");
-                Box(Obj("LightOut", p.tunnels[i].transform), new Vector3(0, 3, 50), new Vector3(6, 6, 60), "LightOutTrigger", true);
+                Box(Obj("LightOut", p.tunnels[i].transform), new Vector3(0, 3, TunnelLength / 2), new Vector3(6, 6, TunnelLength - 40), "LightOutTrigger", true);
             }
             p.finish = Piece("Finish", root, NodeType.Finish, FinishLength);
             p.station = Piece("Station", root, NodeType.Station, StationLength);

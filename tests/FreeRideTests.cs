@@ -23,6 +23,8 @@ public class FreeRideTests
         Play.Do("slide UI/Controls/Arcade/Speed 0", "slide UI/Controls/Arcade/Brake 1", "run 1");
         Assert.True(Play.Active("UI/Semaphore"));
         Assert.EndsWith(" m", Play.Text("UI/Semaphore/Distance"));
+        // The signal stands at the end of a station: a stop there first, so that passing it is the only fine.
+        Play.StopAtSign();
         Until(() => Play.Get<Image>("UI/Semaphore/Light").color == Color.red, 3000);
         Assert.Contains("UI/Semaphore/Light: red\n", Host.Show());
         int gold = StaticData.gold;
@@ -65,7 +67,7 @@ public class FreeRideTests
         PlayerPrefs.SetInt("gold", 30);
         Play.Launch(true);
         Play.Game(1, 0);
-        Play.DriveTo(260f, 0.3f);
+        Play.DriveTo(760f, 0.3f);
         Assert.Equal(0, StaticData.gold);
         Play.Do("run 1.1");
         Assert.True(Play.Active("UI/Lose"));

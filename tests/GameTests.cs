@@ -14,14 +14,14 @@ public class GameTests
     {
         Play.LaunchSaved("line", 2);
         Play.Game(2, 1);
-        Assert.Equal(30, Play.Mc.subway.childCount);
+        Assert.Equal(20, Play.Mc.subway.childCount);
         Assert.Equal(new[] { "Munich Hbf", "München Hackerbrücke", "München Donnersbergerbrücke", "Neuhausen junction", "München Hirschgarten", "München-Laim" },
             Play.Mc.subway.GetComponentsInChildren<Station>(true).Select(s => s.name));
         SubwayNode second = Node(1).GetComponent<SubwayNode>();
         Assert.Same(Node(0).GetComponent<SubwayNode>(), second.prev);
         Assert.Same(Node(2).GetComponent<SubwayNode>(), second.next);
-        Assert.Equal(3, Enumerable.Range(0, 30).Count(i => Node(i).gameObject.activeSelf));
-        Assert.InRange(Play.Z, 245f, 251f);
+        Assert.Equal(3, Enumerable.Range(0, 20).Count(i => Node(i).gameObject.activeSelf));
+        Assert.InRange(Play.Z, 745f, 751f);
         Assert.True(Play.Active("Trains/Freight"));
         Assert.False(Play.Active("UI/Controls/Arcade/Doors"));
 
@@ -89,7 +89,7 @@ public class GameTests
 
         Play.Do("slide UI/Controls/Arcade/Speed 0.5");
         for (int i = 0; i < 5000 && !Play.Mc.player.in_tunnel; i++) Engine.Frame();
-        Assert.InRange(Play.Z % 100f, 18f, 82f);
+        Assert.InRange(Play.Z, 18f, 582f);
         Play.Do("click UI/Controls/Arcade/Camera");
         Assert.Equal("Controller", Play.Mc.cam.transform.parent.name);
     }
@@ -99,15 +99,17 @@ public class GameTests
     {
         Play.LaunchSaved("gold", 5000);
         Play.Game(1, 0);
-        Play.DriveTo(3400f, 1f);
+        Play.DriveTo(8400f, 1f);
         Play.Do("click UI/Controls/Pause", "click UI/Pause/Resume");
-        Play.DriveTo(3400f, 1f);
+        Play.DriveTo(8400f, 1f);
         for (int i = 0; i < 1000 && !Play.Mc.revers; i++) Engine.Frame();
         Assert.True(Play.Mc.revers);
-        Assert.InRange(Play.Z, 3400f, 3450f);
+        Assert.InRange(Play.Z, 8400f, 8450f);
         Play.Do("run 3");
-        Assert.True(Play.Z < 3380f);
+        Assert.True(Play.Z < 8380f);
         Assert.True(Play.Mc.revers);
+        Assert.Equal("Millbrae", Play.Text("UI/Controls/Minimap/Label"));
+        Assert.InRange(Play.Minimap - (Play.Z - 7650f), -4f, 4f);
     }
 
     [Fact]
@@ -115,7 +117,7 @@ public class GameTests
     {
         Play.Launch();
         Play.Game(1, 0);
-        Play.DriveTo(405f);
+        Play.DriveTo(1405f);
         Transform other = Play.Mc.some_train.transform;
         Assert.Contains("some_train_enable", other.parent.GetComponent<SubwayNode>().data.log);
         Vector3 at = other.localPosition;

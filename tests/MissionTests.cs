@@ -12,7 +12,9 @@ public class MissionTests
     {
         Play.Launch();
         Play.Game(1, 0);
+        Assert.Equal(750f, Play.Minimap);
         Play.StopAtSign();
+        Assert.InRange(Play.Minimap, -3f, 3f);
         Assert.Equal(150, StaticData.gold);
         Assert.Equal("CamDirect", Play.Mc.cam.transform.parent.name);
         Assert.True(Play.Active("UI/Controls/GetOut"));
@@ -59,7 +61,7 @@ public class MissionTests
         Play.Do("click UI/Controls/Arcade/Doors");
         Assert.False(Play.Mc.doorsOpen);
 
-        Play.DriveTo(255f, 0.15f);
+        Play.DriveTo(755f, 0.15f);
         Assert.Equal(160, StaticData.gold);
         Assert.Equal("Station Penalty", Play.Text("UI/Penalty/Type"));
         Assert.True(Play.Active("UI/Penalty"));
@@ -72,7 +74,7 @@ public class MissionTests
     {
         Play.Launch();
         Play.Game(1, 1);
-        Play.DriveTo(900f);
+        Play.DriveTo(2200f);
         Assert.True(Play.Active("UI/Win"));
         Assert.Equal("50", Play.Text("UI/Win/Reward"));
         Assert.Equal(150, PlayerPrefs.GetInt("gold"));
@@ -100,7 +102,7 @@ public class MissionTests
         Assert.Equal("70", Play.Text("UI/Win/Reward"));
 
         Play.Do("click UI/Win/Restart", "click UI/Tutorial/Next");
-        Play.DriveTo(1460f);
+        Play.DriveTo(3560f);
         Assert.True(Play.Active("UI/Lose"));
         Assert.False(Play.Active("UI/Win"));
     }
@@ -112,8 +114,9 @@ public class MissionTests
         Play.Game(2, 2);
         for (int i = 0; i < 3; i++) Play.StopAtSign();
         Assert.True(Play.Active("UI/Win"));
+        Assert.InRange(Play.Minimap, -4f, 4f);
         Play.Do("click UI/Win/Restart", "click UI/Tutorial/Next");
-        Play.DriveTo(900f);
+        Play.DriveTo(2200f);
         Assert.True(Play.Active("UI/Lose"));
 
         Play.Do("click UI/Lose/Menu", "click Menu/Level/Back", "click Menu/MissionLines/Back");
@@ -124,6 +127,19 @@ public class MissionTests
     }
 
     [Fact]
+    public void AMissionBeforeItsStationRunsBackToItAsTheMinimapCounts()
+    {
+        Play.LaunchSaved("usLevel", 2);
+        Play.Game(1, 2);
+        Assert.True(Play.Mc.revers);
+        Assert.Equal(4200f, Play.Z);
+        Assert.Equal("Bayshore", Play.Text("UI/Controls/Minimap/Label"));
+        Play.StopAtSign();
+        Assert.InRange(Play.Minimap, -3f, 3f);
+        Assert.True(Play.Active("UI/Win"));
+    }
+
+    [Fact]
     public void SkippingAStationThatMayNotBeSkippedLoses()
     {
         Play.LaunchSaved("usLevel", 6);
@@ -131,7 +147,7 @@ public class MissionTests
         Assert.Equal("12 : 00", Play.Text("UI/Timer/Label"));
         Play.Do("run 10.5");
         Assert.Equal("11 : 50", Play.Text("UI/Timer/Label"));
-        Play.DriveTo(900f);
+        Play.DriveTo(2200f);
         Assert.True(Play.Active("UI/Lose"));
     }
 
@@ -144,7 +160,7 @@ public class MissionTests
         Assert.True(Play.Active("UI/Lose"));
 
         Play.Do("click UI/Lose/Restart", "click UI/Tutorial/Next");
-        Play.DriveTo(1500f, 1f);
+        Play.DriveTo(3600f, 1f);
         Play.StopAtSign();
         Assert.True(Play.Active("UI/Win"));
     }

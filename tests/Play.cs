@@ -101,6 +101,8 @@ static class Play
 
     public static MainController Mc { get { return MainController.Instance; } }
     public static float Z { get { return Mc.player.transform.position.z; } }
+    /// <summary>How far ahead the minimap puts its station.</summary>
+    public static float Minimap { get { return Mc.minmap.station.anchoredPosition.y * Mc.minmap.multipler; } }
 
     /// <summary>How far ahead the next shown stop sign stands, or null.</summary>
     public static float? Sign()

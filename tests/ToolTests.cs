@@ -81,9 +81,9 @@ public class ToolTests
         locator.target = tunnel.transform.Find("Bed").GetComponent<MeshCollider>();
         Menu(locator, "Generate");
         Vector3[] points = locator.GetDirectionals();
-        Assert.Equal(100, points.Length);
+        Assert.Equal(600, points.Length);
         Assert.All(points, p => Assert.InRange(Math.Abs(p.x) + Math.Abs(p.y), 0f, 0.01f));
-        Assert.Equal(99.5f, points[99].z, 3);
+        Assert.Equal(599.5f, points[599].z, 3);
 
         Menu(locator, "SaveDirect");
         Menu(locator, "SaveRevers");
@@ -106,7 +106,7 @@ public class ToolTests
         Menu(parser, "Load WP");
         Assert.Equal(direct, pieces.station.data.DirectWayPoints);
         Assert.Equal(direct.Reverse(), pieces.station.data.ReversWayPoints);
-        Assert.Equal(11, pieces.tunnels[0].data.DirectWayPoints.Length);
+        Assert.Equal(241, pieces.tunnels[0].data.DirectWayPoints.Length);
     }
 
     [Fact]
