@@ -105,7 +105,7 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> ActiveObjects()
         {
             HashSet<GameObject> active = new HashSet<GameObject>();
-            Stack<Transform> open = new Stack<Transform>(objects.Where(o => o.transform.parent == null && o.activeSelf).Select(o => o.transform));
+            Stack<Transform> open = new Stack<Transform>(Roots().Where(o => o.activeSelf).Select(o => o.transform));
             while (open.Count > 0)
             {
                 Transform t = open.Pop();
