@@ -10,6 +10,7 @@ public class AchievementGroup : MonoBehaviour
     void OnEnable()
     {
         List<AchivView> _achievs = new List<AchivView>();
+        foreach (AchivView achiev in achievs) if (achiev.Level > 0) _achievs.Add(achiev);
         
         if (_achievs.Count == 0)
         {

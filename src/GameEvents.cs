@@ -220,7 +220,7 @@ public class GameEvents : MonoBehaviour {
 		if(not_stoped_at_station_yet) {
 			if(mission.freeride) {
 				AddGold(-40);
-				penalty.Show("Station Penalty", 200);
+				penalty.Show("Station Penalty", 40);
 				not_stoped_at_station_yet = false;
 			} else if(!mission.can_ignore_stations) lose_method();
 		}

@@ -37,6 +37,9 @@ public class LevelButton : MonoBehaviour
         }
         
 		label.text = "Mission " + id; 
+		block_image.enabled = true;
+		label.enabled = false;
+		GetComponent<Button>().interactable = false;
 		if (id <= num)
 		{
             Open();

@@ -96,12 +96,12 @@ public class Locator : MonoBehaviour
         r = new Ray(middle, transform.TransformDirection(Vector3.right));
         Physics.Raycast(r, out h, width_between_rails);
         Vector3 right = h.point;
-        if (h.distance >= width_between_rails) { err += "Width between rails (right) fail;  "; }
+        if (h.collider == null) { err += "Width between rails (right) fail;  "; }
 
         r = new Ray(middle, transform.TransformDirection(Vector3.left));
         Physics.Raycast(r, out h, width_between_rails);
         Vector3 left = h.point;
-        if (h.distance >= width_between_rails) { err += "Width between rails (left) fail;  "; }
+        if (h.collider == null) { err += "Width between rails (left) fail;  "; }
 
         Vector3 center = (left + right) / 2 - Vector3.up * rails_height;
         Vector3 w_center = target.transform.parent.InverseTransformPoint(center);

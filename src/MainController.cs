@@ -210,7 +210,9 @@ public class MainController : MonoBehaviour
         t1.position = node.transform.TransformPoint(revers
             ? node.WayPointRevers[ind]
             : node.WayPointDirect[ind]);
-        t2.position = node.transform.TransformPoint(node.WayPointDirect[ind + 1]);
+        t2.position = node.transform.TransformPoint(revers
+            ? node.WayPointRevers[ind + 1]
+            : node.WayPointDirect[ind + 1]);
 
         player.Init(t1, t2);
         SelectNextWP();
@@ -354,7 +356,7 @@ public class MainController : MonoBehaviour
 
     void Motion()
     {
-        if (move_speed <= 0.1f)
+        if (Mathf.Abs(move_speed) <= 0.1f)
         {
             return;
         }
@@ -393,7 +395,7 @@ public class MainController : MonoBehaviour
             return;
         }
 
-        if (stop_on_station && move_speed >= 0.1f)
+        if (stop_on_station && Mathf.Abs(move_speed) >= 0.1f)
         {
             stop_on_station = false;
             SwapCamera(0);
@@ -411,13 +413,13 @@ public class MainController : MonoBehaviour
             {
                 events.OnSignSkipped(station_now);
             }
-            else if (move_speed <= 0.1f)
+            else if (Mathf.Abs(move_speed) <= 0.1f)
             {
                 events.MissStopOnStation();
             }
         }
 
-        if (move_speed >= 0.1f)
+        if (Mathf.Abs(move_speed) >= 0.1f)
         {
             return;
         }
@@ -570,6 +572,7 @@ public class MainController : MonoBehaviour
         {
             ind++;
             SelectNextWP();
+            return;
         }
 
         t2.rotation = Quaternion.LookRotation(t2.position - t1.position);
@@ -618,10 +621,10 @@ public class MainController : MonoBehaviour
             next.GetComponent<Station>().InitSpots(!revers, (int)StaticData.Upgrades[StaticData.SelectedTrain][UpgradeType.Capacity].Value);
         }
 
-        ind = 1;
+        ind = 0;
         t2.position = node.transform.TransformPoint(revers
-            ? node.WayPointRevers[ind]
-            : node.WayPointDirect[ind]);
+            ? node.WayPointRevers[ind + 1]
+            : node.WayPointDirect[ind + 1]);
 
 
         events.OnNextNode(node);
@@ -833,7 +836,7 @@ public class MainController : MonoBehaviour
         else
         {
             this.doorsOpen = false;
-            station_now.DoorsClosed(!revers);
+            if (station_now != null) station_now.DoorsClosed(!revers);
             System.Action callback = new System.Action(() =>
             {
                 if (!doors_were_closed_on_this_station && events.Mission.freeride)

@@ -18,7 +18,7 @@ public class Mesurer : MonoBehaviour
         set
         {
             this.value = value;
-            arrow.eulerAngles = new Vector3(arrow.eulerAngles.x, arrow.eulerAngles.y, this.value / max_value * max_angle);
+            arrow.eulerAngles = new Vector3(arrow.eulerAngles.x, arrow.eulerAngles.y, min_angle + this.value / max_value * (max_angle - min_angle));
         }
     }
 }

@@ -94,9 +94,9 @@ public class PassangerSpot : MonoBehaviour
         float minSqrDist = float.MaxValue;
         Transform result = null;
 
-        // The door side comes from the negated flag. The nearest door is picked by squared
-        // distance, which orders doors the same way as true distance but avoids a square root.
-        Transform[] train_doors = train.GetAllDoors(!platform_at_right);
+        // The doors on the platform's side. The nearest door is picked by squared distance, which
+        // orders doors the same way as true distance but avoids a square root.
+        Transform[] train_doors = train.GetAllDoors(platform_at_right);
         for (int i = 0; i < train_doors.Length; i++)
         {
             float sqrDist = (train_doors[i].transform.position - transform.position).sqrMagnitude;
@@ -132,7 +132,8 @@ public class PassangerSpot : MonoBehaviour
     public void OnDoorsClosed()
     {
         // Passengers who are not aboard and are farther from the door than the length of the final
-        // leg walk back. Those closer are allowed to finish boarding.
+        // leg walk back. Those closer are allowed to finish boarding, and no one new is started.
+        current_passanger_in_queue = count;
         for (int i = 0; i < count; i++)
             if (!passangers[i].passanger.Reached && !passangers[i].passanger.HaveTimeToEnter)
                 passangers[i].passanger.GoBack();

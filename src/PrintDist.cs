@@ -17,7 +17,7 @@ public class PrintDist : MonoBehaviour
     [ContextMenu("CheckMesh")]
     public void CheckMesh()
     {
-        print(t1.GetComponent<MeshFilter>().mesh == t2.GetComponent<MeshFilter>().mesh);
+        print(t1.GetComponent<MeshFilter>().sharedMesh == t2.GetComponent<MeshFilter>().sharedMesh);
     }
 
     public void Update()

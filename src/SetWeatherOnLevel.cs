@@ -43,7 +43,7 @@ public class SetWeatherOnLevel : MonoBehaviour
 		{
 			int rn = 0;
 			rn = Random.Range(0, 11);
-			rain.RainIntensity = rn <= 11 ? 1 : 0;
+			rain.RainIntensity = rn <= 3 ? 1 : 0;
 			Debug.Log(rn);
 		}
 	}

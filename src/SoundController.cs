@@ -58,6 +58,7 @@ public class SoundController : MonoBehaviour {
     public void LeaveStation()
     {
         on_station = false;
+        StopCoroutine("cr_OnStation");
         StartCoroutine("cr_EnterTunnel");
     }
 

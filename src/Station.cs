@@ -96,7 +96,7 @@ public class Station : MonoBehaviour
 		{
 			while (sum <= total_passangers)
 			{
-				spots[i].Init(N);
+				spots[i].Init(N + (i < total_passangers % spots.Length ? 1 : 0));
 				sum+= spots[i].count;
 				i++;
 			

@@ -40,7 +40,7 @@ public class Train : MonoBehaviour
 
 	public Transform[] GetDoors (bool is_right)
 	{
-		return is_right ? left_doors : right_doors;
+		return is_right ? right_doors : left_doors;
 	}
 
 

@@ -48,6 +48,7 @@ public class UpgradeItem : MonoBehaviour
 		}
 		else 
 		{
+			buy_button.SetActive(true);
 			price_label.text = GetPrice.ToString();
 		}
 

@@ -29,7 +29,7 @@ public class GameTests
         Play.Game(1, 0);
         Assert.True(Play.Active("Trains/Consist 1"));
         Station first = Play.Mc.subway.GetComponentsInChildren<Station>()[0];
-        Assert.Equal(new[] { 3, 3 }, first.direct_spots.Select(s => s.count));
+        Assert.Equal(new[] { 4, 3 }, first.direct_spots.Select(s => s.count));
     }
 
     [Fact]
@@ -52,7 +52,9 @@ public class GameTests
         Assert.Equal(0f, Play.Mc.train_snd.volume);
         Assert.False(Play.Mc.brakes_snd.isPlaying);
 
+        float stopped = Play.Z;
         Play.Do("click UI/Controls/Arcade/Direction", "slide UI/Controls/Arcade/Brake 0", "slide UI/Controls/Arcade/Speed 0.5", "run 2");
+        Assert.True(Play.Z < stopped - 1f);
         Assert.Equal(new Vector2(0, -20), Play.Get<RectTransform>("UI/Controls/Arcade/Direction/Knob").anchoredPosition);
         Play.Do("click UI/Controls/Arcade/Direction");
         Assert.Equal(new Vector2(0, -20), Play.Get<RectTransform>("UI/Controls/Arcade/Direction/Knob").anchoredPosition);
@@ -117,6 +119,10 @@ public class GameTests
     {
         Play.Launch();
         Play.Game(1, 0);
+        Play.DriveTo(590f);
+        System.Collections.Generic.List<float> targets = new System.Collections.Generic.List<float>();
+        for (int i = 0; i < 1000 && Play.Z < 615f; i++, Engine.Frame()) targets.Add(Play.Mc.t2.position.z);
+        Assert.Contains(targets, z => Mathf.Abs(z - 605f) < 0.01f);
         Play.DriveTo(1405f);
         Transform other = Play.Mc.some_train.transform;
         Assert.Contains("some_train_enable", other.parent.GetComponent<SubwayNode>().data.log);

@@ -63,6 +63,11 @@ public class MenuTests
 
         Play.Do("click Menu/Level/Back", "click Menu/MissionLines/Back", "click Menu/Mode/FreeRide");
         Assert.True(Play.Open("Menu/Line/Line 3"));
+
+        Play.LaunchSaved("usLevel", 3, "line", 2);
+        Play.Do("click Menu/Mode/Missions", "click Menu/MissionLines/Group 1/Line 1", "click Menu/Level/Back", "click Menu/MissionLines/Group 1/Line 2");
+        Assert.False(Play.Open("Menu/Level/Missions/Mission 3"));
+        Assert.True(Play.Open("Menu/Level/Missions/Mission 1"));
     }
 
     [Fact]
@@ -140,6 +145,12 @@ public class MenuTests
         Assert.Equal("10/10", Play.Text("Menu/Upgrades/EngineLevel"));
         Assert.False(Play.Active("Menu/Upgrades/Buy"));
         Assert.False(Play.Get<Text>("Menu/Upgrades/Increase").enabled);
+
+        Play.LaunchSaved("Train0", "9,0,0,True", "Train1", "0,0,0,True");
+        Play.Do("click Menu/Mode/FreeRide", "click Menu/Line/Line 1", "click Menu/SelectTrain/Upgrades");
+        Assert.False(Play.Active("Menu/Upgrades/Items/Engine/Buy"));
+        Play.Do("click Menu/Upgrades/Back", "click Menu/SelectTrain/Trains/Train 2/Select", "click Menu/SelectTrain/Upgrades");
+        Assert.True(Play.Active("Menu/Upgrades/Items/Engine/Buy"));
     }
 
     [Fact]
@@ -182,6 +193,7 @@ public class MenuTests
         Assert.Equal(2, DailyRewardScript.rewardDaysCount);
 
         DailyRewardScript.lastDailyReward = DateTime.Today.AddDays(-1);
+        Play.Launch(true);
         Play.Launch(true);
         Assert.Equal("200", Play.Text("Menu/DailyReward/Count"));
         Play.Do("click Menu/DailyReward/Close");

@@ -23,9 +23,9 @@ public class MissionTests
         Play.Do("click UI/Controls/Arcade/Doors");
         Assert.True(Play.Mc.doorsOpen);
         Assert.True(Play.Mc.snd_controller.doors_open.isPlaying);
-        Assert.Equal(new[] { "doorR" }, Engine.Find("Trains/Consist 1/Carriage 2/LeftDoors").GetComponent<Animator>().triggers);
+        Assert.Equal(new[] { "doorR" }, Engine.Find("Trains/Consist 1/Carriage 2/RightDoors").GetComponent<Animator>().triggers);
         Play.Do("run 12");
-        Assert.Equal(190, StaticData.gold);
+        Assert.Equal(200, StaticData.gold);
         Assert.True(station.direct_spots.SelectMany(s => s.passangers.Take(s.count)).All(p => p.passanger.Reached));
 
         Play.Do("click UI/Controls/Arcade/Doors");
@@ -33,6 +33,11 @@ public class MissionTests
         Assert.False(Play.Mc.snd_controller.doors_close.isPlaying);
         Play.Do("run 0.5");
         Assert.True(Play.Mc.snd_controller.doors_close.isPlaying);
+        Assert.False(Play.Mc.doorsOpen);
+
+        Play.Do("click UI/Controls/Arcade/Doors");
+        Play.DriveTo(810f);
+        Play.Do("click UI/Controls/Arcade/Doors");
         Assert.False(Play.Mc.doorsOpen);
     }
 
@@ -43,7 +48,10 @@ public class MissionTests
         Play.Game(1, 0);
         Play.StopAtSign();
         Station station = Play.Mc.subway.GetComponentsInChildren<Station>()[0];
-        Play.Do("click UI/Controls/Arcade/Doors", "run 2.5", "click UI/Controls/Arcade/Doors", "run 12");
+        Play.Do("click UI/Controls/Arcade/Doors", "run 2.6");
+        Passenger[] idle = station.direct_spots.SelectMany(s => s.passangers.Take(s.count)).Select(p => p.passanger).Where(p => p.passanger.localPosition == Vector3.zero).ToArray();
+        Play.Do("click UI/Controls/Arcade/Doors", "run 12");
+        Assert.All(idle, p => Assert.Equal(Vector3.zero, p.passanger.localPosition));
         Passenger[] waiting = station.direct_spots.SelectMany(s => s.passangers.Take(s.count)).Select(p => p.passanger).Where(p => !p.Reached).ToArray();
         Assert.NotEmpty(waiting);
         Assert.All(waiting, p => Assert.InRange(Vector3.Distance(p.passanger.position, p.transform.position), 0f, 0.6f));
@@ -236,6 +244,12 @@ public class MissionTests
         Assert.Equal(1f, Play.Mc.global_light.intensity);
         Assert.False(Play.Active("Rain/RainFall"));
         Assert.Contains("Sky Day, light 1.00, dry\n", Host.Show());
+
+        Play.Do("click UI/Controls/Pause", "click UI/Pause/Menu", "click Menu/Level/Back", "click Menu/MissionLines/Back");
+        Play.Game(1, 0);
+        Play.Do("run 0.6");
+        for (int i = 0; i < 5 && Play.Active("Rain/RainFall"); i++) Play.Do("click UI/Controls/Pause", "click UI/Pause/Restart", "run 0.6");
+        Assert.False(Play.Active("Rain/RainFall"));
     }
 
     [Fact]

@@ -64,7 +64,12 @@ public class OnFootTests
     {
         Play.Launch();
         Play.Game(1, 0);
+        Play.Get<AchivView>("UI/Achievements/Row/SpeedLover").Level = 2;
         Play.Do("click UI/Controls/Pause", "click UI/Pause/Achievements");
+        Assert.False(Play.Active("UI/Achievements/None"));
+        Assert.True(Play.Active("UI/Achievements/Row/SpeedLover"));
+        Play.Get<AchivView>("UI/Achievements/Row/SpeedLover").Level = 0;
+        Play.Do("click UI/Achievements/Close", "click UI/Pause/Achievements");
         Assert.True(Play.Active("UI/Achievements/None"));
         Assert.False(Play.Active("UI/Achievements/Row/SpeedLover"));
         Play.Do("click UI/Achievements/Close", "click UI/Pause/Resume");

@@ -118,11 +118,11 @@ public class ToolTests
         tool.t2 = new GameObject("B").transform;
         tool.t2.position = new Vector3(3, 4, 0);
         Mesh mesh = new Mesh();
-        tool.t1.gameObject.AddComponent<MeshFilter>().mesh = mesh;
-        tool.t2.gameObject.AddComponent<MeshFilter>().mesh = mesh;
+        tool.t1.gameObject.AddComponent<MeshFilter>().sharedMesh = mesh;
+        tool.t2.gameObject.AddComponent<MeshFilter>().sharedMesh = mesh;
         Assert.Equal("5", Logged(() => Menu(tool, "PrintDistance")).Trim());
         Assert.Equal("True", Logged(() => Menu(tool, "CheckMesh")).Trim());
-        tool.t2.GetComponent<MeshFilter>().mesh = new Mesh();
+        tool.t2.GetComponent<MeshFilter>().sharedMesh = new Mesh();
         Assert.Equal("False", Logged(() => Menu(tool, "CheckMesh")).Trim());
     }
 

@@ -247,6 +247,7 @@ namespace UnityEngine
         float until;
         int frame;
         internal bool done;
+        internal string name;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 

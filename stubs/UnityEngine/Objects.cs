@@ -175,7 +175,14 @@ namespace UnityEngine
         }
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName).Invoke(this, null));
+            Coroutine c = StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName).Invoke(this, null));
+            c.name = methodName;
+            return c;
+        }
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine c in coroutines.Where(c => c.name == methodName)) c.done = true;
+            coroutines.RemoveAll(c => c.done);
         }
         public void StopAllCoroutines()
         {

@@ -1,7 +1,7 @@
 /*
  * Loops one clip on an AudioSource that it adds to the given script's GameObject, and fades it in
  * and out. Play and Stop only set a target volume. Update must be called every frame to move the
- * volume toward that target and to halt playback once the volume reaches zero.
+ * volume toward that target and to halt playback once a fade out is nearly silent.
  */
 using UnityEngine;
 
@@ -47,7 +47,7 @@ namespace DigitalRuby.RainMaker
                 // slows as it nears the target.
                 float v = Mathf.Lerp(AudioSource.volume, TargetVolume, Time.deltaTime);
                 AudioSource.volume = v;
-                if (v == 0.0f)
+                if (TargetVolume == 0.0f && v < 0.01f)
                 {
                     AudioSource.Stop();
                 }

@@ -180,9 +180,9 @@ namespace VALRABEX.Plugins.DailyReward
             TimeSpan daysPassed = now - lastDay;
             var day = rewardDaysCount;
 
-            // The last claim was yesterday. Claimed is cleared here, so a second check on the same
-            // day sees daysPassed 1 with claimed false and falls through to the reset branch.
-            if (daysPassed.TotalDays == 1 && isDailyRewardClaimed) // Если получил за предыдущий день
+            // The last claim was yesterday. Claimed is cleared here, and a second check on the same
+            // day offers the same reward again.
+            if (daysPassed.TotalDays == 1) // Если получил за предыдущий день
             {
                 isDailyRewardAvaliable = true;
                 isDailyRewardClaimed = false;

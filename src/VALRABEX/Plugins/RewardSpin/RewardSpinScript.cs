@@ -64,8 +64,8 @@ namespace VALRABEX.Plugins.RewardSpin
                 // through RewardSpinUIHandler.instance get this handler rather than one found by
                 // search.
                 RewardSpinUIHandler.instance = rewardSpinUIHandler;
+                rewardSpinUIHandler.Init();
             }
-            rewardSpinUIHandler.Init();
         }
 
         void Start()
