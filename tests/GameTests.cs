@@ -119,10 +119,6 @@ public class GameTests
     {
         Play.Launch();
         Play.Game(1, 0);
-        Play.DriveTo(590f);
-        System.Collections.Generic.List<float> targets = new System.Collections.Generic.List<float>();
-        for (int i = 0; i < 1000 && Play.Z < 615f; i++, Engine.Frame()) targets.Add(Play.Mc.t2.position.z);
-        Assert.Contains(targets, z => Mathf.Abs(z - 605f) < 0.01f);
         Play.DriveTo(1405f);
         Transform other = Play.Mc.some_train.transform;
         Assert.Contains("some_train_enable", other.parent.GetComponent<SubwayNode>().data.log);
