@@ -48,11 +48,12 @@ public class MissionTests
         Play.Game(1, 0);
         Play.StopAtSign();
         Station station = Play.Mc.subway.GetComponentsInChildren<Station>()[0];
+        Passenger[] all = station.direct_spots.SelectMany(s => s.passangers.Take(s.count)).Select(p => p.passanger).ToArray();
         Play.Do("click UI/Controls/Arcade/Doors", "run 2.6");
-        Passenger[] idle = station.direct_spots.SelectMany(s => s.passangers.Take(s.count)).Select(p => p.passanger).Where(p => p.passanger.localPosition == Vector3.zero).ToArray();
+        Passenger[] idle = all.Where(p => p.passanger.localPosition == Vector3.zero).ToArray();
         Play.Do("click UI/Controls/Arcade/Doors", "run 12");
         Assert.All(idle, p => Assert.Equal(Vector3.zero, p.passanger.localPosition));
-        Passenger[] waiting = station.direct_spots.SelectMany(s => s.passangers.Take(s.count)).Select(p => p.passanger).Where(p => !p.Reached).ToArray();
+        Passenger[] waiting = all.Where(p => !p.Reached).ToArray();
         Assert.NotEmpty(waiting);
         Assert.All(waiting, p => Assert.InRange(Vector3.Distance(p.passanger.position, p.transform.position), 0f, 0.6f));
         Assert.True(StaticData.gold < 190);
