@@ -54,12 +54,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-        [NonSerialized] Mesh instance;
-        // As in Unity, reading mesh gives this filter its own copy of the shared mesh.
-        public Mesh mesh
-        {
-            get { if (instance == null) sharedMesh = instance = new Mesh(); return instance; }
-        }
     }
 
     public class Light : Behaviour
