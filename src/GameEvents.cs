@@ -57,22 +57,22 @@ public class GameEvents : MonoBehaviour {
 			mission = new Mission(line_info.stations[0], line_info.stations[line_info.stations.Count-1], 0){freeride = true, distance_before_station = true};
 		}
 
-		var st1 = (Station)null;
+		var start_station = (Station)null;
 		var st2 = (Station)null;
 		for (var i = 0; i < subway.childCount; i++) {
 			var st = subway.GetChild(i).GetComponent<Station>();
 			if(st != null) {
 				if(st.name == mission.station_finish) {
-					revers_mission = st1 == null;
+					revers_mission = start_station == null;
 					st2 = st;
 				}
 
-				if(st.name == mission.station_start) st1 = st;
+				if(st.name == mission.station_start) start_station = st;
 			}
 		}
-		Debug.Log(st1);
-		Debug.Log(st1.GetComponent<SubwayNode>());
-		start_node = st1.GetComponent<SubwayNode>();
+		Debug.Log(start_station);
+		Debug.Log(start_station.GetComponent<SubwayNode>());
+		start_node = start_station.GetComponent<SubwayNode>();
 		start_node = mission.distance_before_station? (revers_mission? start_node.next : start_node.prev) : start_node;
 
 

@@ -19,20 +19,20 @@ public class LevelButton : MonoBehaviour
 
 		id = transform.GetSiblingIndex()+1;
         curLine = StaticData.CurrentLine;
-        int num = 0;
+        int last_level = 0;
         switch (curLine)
         {
             case 1:
-                num = StaticData.LastUsLevel;
-                Debug.Log(num);
+                last_level = StaticData.LastUsLevel;
+                Debug.Log(last_level);
                 break;
             case 2:
-                num = StaticData.LastGerLevel;
-                Debug.Log(num);
+                last_level = StaticData.LastGerLevel;
+                Debug.Log(last_level);
                 break;
             case 3:
-                num = StaticData.LastUkLevel;
-                Debug.Log(num);
+                last_level = StaticData.LastUkLevel;
+                Debug.Log(last_level);
                 break;
         }
         
@@ -40,7 +40,7 @@ public class LevelButton : MonoBehaviour
 		block_image.enabled = true;
 		label.enabled = false;
 		GetComponent<Button>().interactable = false;
-		if (id <= num)
+		if (id <= last_level)
 		{
             Open();
 		}

@@ -140,7 +140,7 @@ public class MainController : MonoBehaviour
             }
         }
 
-        if (PlayerPrefs.GetInt("controls", 1) == 1)
+        if (PlayerPrefs.GetInt(StaticData.controls, 1) == 1)
         {
             arcadeControls.SetActive(true);
         }
@@ -481,13 +481,13 @@ public class MainController : MonoBehaviour
 
         if (minmap.Empty)
         {
-            SubwayNode node = NextNode;
+            SubwayNode next_node = NextNode;
 
-            if (node.type == NodeType.Station)
+            if (next_node.type == NodeType.Station)
             {
-                if (Vector3.Distance(node.transform.position, player.transform.position) < 1450f)
+                if (Vector3.Distance(next_node.transform.position, player.transform.position) < 1450f)
                 {
-                    minmap.AddStation(750f, node.GetComponent<Station>().name);
+                    minmap.AddStation(750f, next_node.GetComponent<Station>().name);
                     
                 }
             }
@@ -883,9 +883,9 @@ public class MainController : MonoBehaviour
 
     public void ChooseSetting(int i)
     {
-        PlayerPrefs.SetInt("controls", i);
+        PlayerPrefs.SetInt(StaticData.controls, i);
 
-        if (PlayerPrefs.GetInt("controls", 1) == 1)
+        if (PlayerPrefs.GetInt(StaticData.controls, 1) == 1)
         {
             arcadeControls.SetActive(true);
             hardcoreControls.SetActive(false);

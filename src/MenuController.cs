@@ -124,6 +124,6 @@ public class MenuController : MonoBehaviour
 
 	public void ChooseSetting (int i)
 	{
-		PlayerPrefs.SetInt("controls", i);
+		PlayerPrefs.SetInt(StaticData.controls, i);
 	}
 }

@@ -34,13 +34,13 @@ public class Passenger : MonoBehaviour
 
     public void Init(GameObject model, RuntimeAnimatorController anim_controller)
     {
-        GameObject gg = GameObject.Instantiate(model) as GameObject;
-        gg.transform.SetParent(transform);
-        gg.transform.localPosition = Vector3.zero;
-        gg.transform.localScale = Vector3.one;
+        GameObject model_instance = GameObject.Instantiate(model) as GameObject;
+        model_instance.transform.SetParent(transform);
+        model_instance.transform.localPosition = Vector3.zero;
+        model_instance.transform.localScale = Vector3.one;
         // The root gets a random heading. Go later points the model itself with LookAt.
         transform.Rotate(0f, UnityEngine.Random.Range(0f, 360f), 0f);
-        passanger = gg.transform;
+        passanger = model_instance.transform;
 
         //get animator and set controller
         anim = passanger.GetComponent<Animator>();

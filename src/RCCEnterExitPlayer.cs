@@ -167,8 +167,8 @@ public class RCCEnterExitPlayer : MonoBehaviour {
 
         MainController.Instance.mainTrain.prev.cabin.GetComponent<MeshCollider>().enabled = true;
 
-        Renderer[] rrr = MainController.Instance.mainTrain.prev.GetComponentsInChildren<Renderer>();
-        foreach (Renderer r in rrr)
+        Renderer[] renderers = MainController.Instance.mainTrain.prev.GetComponentsInChildren<Renderer>();
+        foreach (Renderer r in renderers)
             r.enabled = false;
 
         MainController.Instance.mainTrain.prev.cabin.GetComponent<Renderer>().enabled = true;
@@ -188,8 +188,8 @@ public class RCCEnterExitPlayer : MonoBehaviour {
 
         // This undoes GetInCabine. Every renderer under prev is shown again, then the cabin's
         // renderer and collider are turned off.
-        Renderer[] rrr = MainController.Instance.mainTrain.prev.GetComponentsInChildren<Renderer>();
-        foreach (Renderer r in rrr)
+        Renderer[] renderers = MainController.Instance.mainTrain.prev.GetComponentsInChildren<Renderer>();
+        foreach (Renderer r in renderers)
             r.enabled = true;
 
         MainController.Instance.mainTrain.prev.cabin.GetComponent<Renderer>().enabled = false;

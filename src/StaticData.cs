@@ -183,7 +183,7 @@ public class StaticData
     const string _brakes = "brakes";
     const string _capacity = "capacity";
 
-    public const string contols = "controls";
+    public const string controls = "controls";
 
     public static void Save()
     {

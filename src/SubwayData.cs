@@ -32,7 +32,7 @@ public class SubwayData : ScriptableObject
     }
 
     public List<LineInfo> Lines;
-    public bool ContainStation(string name)
+    public bool ContainLine(string name)
     {
         LineInfo[] contains = Lines.Where(x => x.Name == name).ToArray();
         int count = contains.Length;

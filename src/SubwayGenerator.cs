@@ -186,7 +186,7 @@ public class SubwayGenerator : MonoBehaviour
     public void Save(string line_name)
     {
         SubwayData.LineInfo line_info;
-        if (DATA.ContainStation(line_name))
+        if (DATA.ContainLine(line_name))
         {
             line_info = DATA[line_name];
         }

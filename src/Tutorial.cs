@@ -182,14 +182,14 @@ public class Tutorial : MonoBehaviour {
 
 		part = 0;
 
-		_showText();
+		ShowPart();
 
 	
 
 		missionLabel.text = "Mission " + StaticData.CurrentLevel;
 	}
 	
-	IEnumerator showText ()
+	IEnumerator cr_ShowText ()
 	{
 		label.text = string.Empty;
 		can_click = false;
@@ -209,7 +209,7 @@ public class Tutorial : MonoBehaviour {
 		yield break;
 	}
 
-	void _showText ()
+	void ShowPart ()
 	{
 		string message = parts[lvl][part];
 		label.text = message;
@@ -237,7 +237,7 @@ public class Tutorial : MonoBehaviour {
 			{
 				lvl = 1;
 				part = 0;
-				_showText();	
+				ShowPart();	
 				first_time = false;
 				return;
 			}
@@ -246,7 +246,7 @@ public class Tutorial : MonoBehaviour {
 			MainController.Instance.Resume();
 			return;
 		}
-		_showText();
+		ShowPart();
 	}
 
 	public Text missionLabel;

@@ -2,10 +2,10 @@
  * Runs the upgrade screen for the currently selected train. It reads per-train upgrade levels and
  * prices from StaticData, draws three fill bars with "n/10" labels, shows the stat for the
  * highlighted upgrade and lets the player buy the next level with gold. ChooseCurrentUpgrade
- * records the highlighted upgrade both as the type field and as the number intCurUp, and UpdateGUI
- * then redraws the bars, gold, detail text and buy button. BuyClick takes the gold, raises the
- * level in both StaticData.Upgrades and the train's upgrade_level, saves and redraws. OnEnable
- * resets the highlight to Engine each time the screen opens.
+ * records the highlighted upgrade both as the type field and as the number currentUpgrade, and
+ * UpdateGUI then redraws the bars, gold, detail text and buy button. BuyClick takes the gold,
+ * raises the level in both StaticData.Upgrades and the train's upgrade_level, saves and redraws.
+ * OnEnable resets the highlight to Engine each time the screen opens.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -48,7 +48,7 @@ public class UpgradeMaster : MonoBehaviour
     /// The highlighted upgrade as 1, 2 or 3, kept in step with type; it stays 0 until the first
     /// ChooseCurrentUpgrade, and UpdateCurrentInfo(0) changes nothing.
     /// </summary>
-    int intCurUp;
+    int currentUpgrade;
 
     void Start()
     {
@@ -56,8 +56,8 @@ public class UpgradeMaster : MonoBehaviour
         orangeColor = new Color32(255, 186, 10, 255);
         greenColor = new Color32(128, 174, 17, 255);
 
-        // This first UpdateGUI runs with intCurUp still 0, so the detail text is filled only by
-        // the ChooseCurrentUpgrade call after it.
+        // This first UpdateGUI runs with currentUpgrade still 0, so the detail text is filled only
+        // by the ChooseCurrentUpgrade call after it.
         UpdateGUI();
         ChooseCurrentUpgrade(1);
     }
@@ -73,7 +73,7 @@ public class UpgradeMaster : MonoBehaviour
 
     /// <summary>
     /// Maps 1 to Engine, 2 to Brakes and 3 to Capacity; any other number leaves type and colours as
-    /// they were but is still stored in intCurUp.
+    /// they were but is still stored in currentUpgrade.
     /// </summary>
     public void ChooseCurrentUpgrade(int type)
     {
@@ -100,7 +100,7 @@ public class UpgradeMaster : MonoBehaviour
 
             default: break;
         }
-        intCurUp = type;
+        currentUpgrade = type;
         UpdateCurrentInfo(type);
         UpdateGUI();
 
@@ -123,7 +123,7 @@ public class UpgradeMaster : MonoBehaviour
 
         money.text = StaticData.gold.ToString();
 
-        UpdateCurrentInfo(intCurUp);
+        UpdateCurrentInfo(currentUpgrade);
         UpdateButton();
     }
 
