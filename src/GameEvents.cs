@@ -57,8 +57,8 @@ public class GameEvents : MonoBehaviour {
 			mission = new Mission(line_info.stations[0], line_info.stations[line_info.stations.Count-1], 0){freeride = true, distance_before_station = true};
 		}
 
-		var start_station = (Station)null;
-		var st2 = (Station)null;
+		Station start_station = null;
+		Station st2 = null;
 		for (var i = 0; i < subway.childCount; i++) {
 			var st = subway.GetChild(i).GetComponent<Station>();
 			if(st != null) {

@@ -118,8 +118,8 @@ public class MainController : MonoBehaviour
         }
 
         max_speed_delta *= StaticData.trains[StaticData.SelectedTrain].base_val[UpgradeType.Engine];
-        max_speed = Mathf.Clamp(max_speed * StaticData.trains[StaticData.SelectedTrain].base_val[UpgradeType.Engine] * (1f + (float)StaticData.Upgrades[StaticData.SelectedTrain][UpgradeType.Engine].Value / 100f), 0f, 155f / MainController.kmh_mul);
-        brake_forece_multipler *= StaticData.trains[StaticData.SelectedTrain].base_val[UpgradeType.Brakes] * (1f + (float)StaticData.Upgrades[StaticData.SelectedTrain][UpgradeType.Brakes].Value / 100f);
+        max_speed = Mathf.Clamp(max_speed * StaticData.trains[StaticData.SelectedTrain].base_val[UpgradeType.Engine] * (1f + StaticData.Upgrades[StaticData.SelectedTrain][UpgradeType.Engine].Value / 100f), 0f, 155f / MainController.kmh_mul);
+        brake_forece_multipler *= StaticData.trains[StaticData.SelectedTrain].base_val[UpgradeType.Brakes] * (1f + StaticData.Upgrades[StaticData.SelectedTrain][UpgradeType.Brakes].Value / 100f);
 
         Pause();
         this.tutor.Init();
@@ -502,7 +502,7 @@ public class MainController : MonoBehaviour
     {
         get
         {
-            return spd_plus_delta.Evaluate(Mathf.Abs(move_speed) / max_speed) * max_speed_delta * (1f + (float)StaticData.Upgrades[StaticData.SelectedTrain][UpgradeType.Engine].Value / 100f);
+            return spd_plus_delta.Evaluate(Mathf.Abs(move_speed) / max_speed) * max_speed_delta * (1f + StaticData.Upgrades[StaticData.SelectedTrain][UpgradeType.Engine].Value / 100f);
         }
     }
 

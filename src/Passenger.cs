@@ -34,7 +34,7 @@ public class Passenger : MonoBehaviour
 
     public void Init(GameObject model, RuntimeAnimatorController anim_controller)
     {
-        GameObject model_instance = GameObject.Instantiate(model) as GameObject;
+        GameObject model_instance = GameObject.Instantiate(model);
         model_instance.transform.SetParent(transform);
         model_instance.transform.localPosition = Vector3.zero;
         model_instance.transform.localScale = Vector3.one;

@@ -51,7 +51,7 @@ namespace VALRABEX.Plugins.RewardSpin
                 // The result is cached after the first search; if no instance is in the scene it
                 // stays null and is searched for again on the next access.
                 if (_instance == null)
-                    _instance = FindObjectOfType<RewardSpinScript>() as RewardSpinScript;
+                    _instance = FindObjectOfType<RewardSpinScript>();
                 return _instance;
             }
         }

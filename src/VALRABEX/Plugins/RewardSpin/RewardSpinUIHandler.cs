@@ -40,7 +40,7 @@ namespace VALRABEX.Plugins.RewardSpin
             get
             {
                 if (_instance == null)
-                    _instance = FindObjectOfType<RewardSpinUIHandler>() as RewardSpinUIHandler;
+                    _instance = FindObjectOfType<RewardSpinUIHandler>();
                     return _instance;
             }
             set
@@ -99,7 +99,7 @@ namespace VALRABEX.Plugins.RewardSpin
         [ContextMenu("Spin!")]
         public void ActivateSpin()
         {
-            SpinWheel spinWheel = FindObjectOfType<SpinWheel>() as SpinWheel;
+            SpinWheel spinWheel = FindObjectOfType<SpinWheel>();
             spinWheel.StartSpin();
         }
         public void SpinCompleted()
