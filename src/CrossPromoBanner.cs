@@ -40,9 +40,7 @@ public class CrossPromoBanner : MonoBehaviour {
         }
 
         public string GetUrl() {
-            string url = string.Empty;
-            url = string.Format("market://details?id={0}", bundle);
-            return url;
+            return string.Format("market://details?id={0}", bundle);
         }
     }
 
@@ -67,16 +65,12 @@ public class CrossPromoBanner : MonoBehaviour {
     }
 
     IEnumerator ShowBanner() {
-        string platform = "Default";
-
-        platform = "android";
-       
+        string platform = "android";
 
         yield return new WaitForSeconds(delay > 0 ? delay : 0.15f);
-        string url = string.Empty;
         // bannerServerURL is a format string: {0} gets the bundle identifier's second segment and
         // {1} gets "android".
-        url += string.Format(bannerServerURL, GetCompanyName(),platform);
+        string url = string.Format(bannerServerURL, GetCompanyName(),platform);
         WWW wwwText = new WWW(url);
         yield return wwwText;
 

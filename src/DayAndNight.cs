@@ -46,9 +46,7 @@ public class DayAndNight : MonoBehaviour {
         }
         else
         {
-            int d = 0;
-            d = UnityEngine.Random.Range(0, 11);
-            night = d <= 3 ? true : false;
+            night = Random.Range(0, 11) <= 3;
         }
         if (night)
         {

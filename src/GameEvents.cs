@@ -58,13 +58,11 @@ public class GameEvents : MonoBehaviour {
 		}
 
 		Station start_station = null;
-		Station st2 = null;
 		for (var i = 0; i < subway.childCount; i++) {
 			var st = subway.GetChild(i).GetComponent<Station>();
 			if(st != null) {
 				if(st.name == mission.station_finish) {
 					revers_mission = start_station == null;
-					st2 = st;
 				}
 
 				if(st.name == mission.station_start) start_station = st;

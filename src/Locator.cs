@@ -65,7 +65,7 @@ public class Locator : MonoBehaviour
             }
             points.Add(next_point);
             transform.localPosition = new Vector3(points[n].x, points[n].y + locator_height, points[n].z);
-            transform.localRotation = Quaternion.LookRotation(points[(n)] - points[n - 1]);
+            transform.localRotation = Quaternion.LookRotation(points[n] - points[n - 1]);
             transform.Translate(0, 0, step_distance);
 
             n++;

@@ -132,7 +132,7 @@ public class MainController : MonoBehaviour
         {
             if (StaticData.GetMission(StaticData.CurrentLevel).is_freight_train)
             {
-                doors_button.gameObject.gameObject.SetActive(false);
+                doors_button.gameObject.SetActive(false);
             }
             else
             {
@@ -823,7 +823,6 @@ public class MainController : MonoBehaviour
         this.doorsOpen = true;
         
         Train train = mainTrain.prev;
-        Train trainPrev = mainTrain;
         
         sender.IsOn = !sender.IsOn;
 
@@ -861,7 +860,6 @@ public class MainController : MonoBehaviour
             }
             
             
-            trainPrev = train;
             train = train.prev;
         }
     }
@@ -964,7 +962,7 @@ public class MainController : MonoBehaviour
 
             if (cam_pos_id == 3)
             {
-                camera_positions[cam_pos_id].transform.localEulerAngles = Vector3.zero;
+                camera_positions[cam_pos_id].localEulerAngles = Vector3.zero;
                 cam.transform.localPosition = Vector3.zero;
                 cam.transform.localEulerAngles = Vector3.zero;
                 camId = 3;

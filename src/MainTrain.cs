@@ -73,12 +73,10 @@ public class MainTrain : Train
         List<Transform> result = new List<Transform>();
 
         Train train = prev;
-        Train trainPrev = this;
 
         while (train != null)
         {
             result.AddRange(train.GetDoors(right));
-            trainPrev = train;
             train = train.prev;
         }
 

@@ -99,11 +99,11 @@ public class PassangerSpot : MonoBehaviour
         Transform[] train_doors = train.GetAllDoors(platform_at_right);
         for (int i = 0; i < train_doors.Length; i++)
         {
-            float sqrDist = (train_doors[i].transform.position - transform.position).sqrMagnitude;
+            float sqrDist = (train_doors[i].position - transform.position).sqrMagnitude;
             if (sqrDist < minSqrDist)
             {
                 minSqrDist = sqrDist;
-                result = train_doors[i].transform;
+                result = train_doors[i];
             }
         }
         return result;

@@ -75,7 +75,7 @@ public class Semaphore : MonoBehaviour
     {
         // Behind means a negative z in the player's local space. While the signal stays behind,
         // OnOverlap fires every frame.
-        return player.transform.InverseTransformPoint(transform.position).z < 0;
+        return player.InverseTransformPoint(transform.position).z < 0;
     }
 
     void Update()
@@ -85,7 +85,7 @@ public class Semaphore : MonoBehaviour
         transform.LookAt(player);
         time -= Time.deltaTime;
 
-        float dist = Vector3.Distance(player.transform.position, transform.position);
+        float dist = Vector3.Distance(player.position, transform.position);
 
         label.text = ((int)dist).ToString() + " m";
         Indicator.SetActive(dist < distance_to_show);

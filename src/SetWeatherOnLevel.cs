@@ -41,8 +41,7 @@ public class SetWeatherOnLevel : MonoBehaviour
 		}
 		else
 		{
-			int rn = 0;
-			rn = Random.Range(0, 11);
+			int rn = Random.Range(0, 11);
 			rain.RainIntensity = rn <= 3 ? 1 : 0;
 			Debug.Log(rn);
 		}

@@ -81,7 +81,7 @@ public class ShopBlock : MonoBehaviour
 		goldText.text = StaticData.gold.ToString();
 
 		Debug.Log(train.trainName);
-		nameTrain.text = train.trainName.ToString();
+		nameTrain.text = train.trainName;
     }
 
 	public void Buy()

@@ -29,7 +29,7 @@ public class SpeedLimit : MonoBehaviour
         int speedtype_id = UnityEngine.Random.Range(0, SpeedTypes.Length);
         check_speed = SpeedTypes[speedtype_id];
         label.text = check_speed.ToString();
-        the_sign.gameObject.SetActive(true);
+        the_sign.SetActive(true);
         gameObject.SetActive(true);
         active = true;
         StartCoroutine("cr_Start");
@@ -43,9 +43,9 @@ public class SpeedLimit : MonoBehaviour
         started = false;
         for (int i = 0; i < 5; i++)
         {
-            the_sign.gameObject.SetActive(false);
+            the_sign.SetActive(false);
             yield return new WaitForSeconds(1f);
-            the_sign.gameObject.SetActive(true);
+            the_sign.SetActive(true);
             yield return new WaitForSeconds(1f);
         }
         started = true;
@@ -56,7 +56,7 @@ public class SpeedLimit : MonoBehaviour
         active = false;
         StopAllCoroutines();
         gameObject.SetActive(false);
-        the_sign.gameObject.SetActive(false);
+        the_sign.SetActive(false);
     }
 
     public bool Active

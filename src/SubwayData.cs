@@ -34,9 +34,7 @@ public class SubwayData : ScriptableObject
     public List<LineInfo> Lines;
     public bool ContainLine(string name)
     {
-        LineInfo[] contains = Lines.Where(x => x.Name == name).ToArray();
-        int count = contains.Length;
-        return count > 0;
+        return Lines.Any(x => x.Name == name);
     }
 
 

@@ -129,19 +129,16 @@ public class SubwayGenerator : MonoBehaviour
         switch (line_name)
         {
             case "1":
-                tunnels = new SubwayNode[americanTunnels.Length];
                 tunnels = americanTunnels;
                 stations = americanStations;
                 finish = americanFinish[0];
                 break;
             case "2":
-                tunnels = new SubwayNode[germanyTunnels.Length];
                 tunnels = germanyTunnels;
                 stations = germanyStations;
                 finish = germanyFinish[0];
                 break;
             case "3":
-                tunnels = new SubwayNode[englandTunnels.Length];
                 tunnels = englandTunnels;
                 stations = englandStations;
                 finish = englandFinish[0];
@@ -159,14 +156,13 @@ public class SubwayGenerator : MonoBehaviour
         st.name = station_names[0];
         for (int i = 0; i < station_names.Length - 1; i++)
         {
-            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f ? true : false, tunnels);
-            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f ? true : false, tunnels);
-            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f ? true : false, tunnels);
-            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f ? true : false, tunnels);
-            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f ? true : false, tunnels);
-            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f ? true : false, tunnels);
-            SubwayNode ss = Add(Random.Range(1, stations.Length + 1), false, stations);
-            st = ss.GetComponent<Station>();
+            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f, tunnels);
+            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f, tunnels);
+            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f, tunnels);
+            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f, tunnels);
+            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f, tunnels);
+            Add(Random.Range(1, tunnels.Length + 1), Random.value > 0.5f, tunnels);
+            st = Add(Random.Range(1, stations.Length + 1), false, stations).GetComponent<Station>();
             st.name = station_names[i + 1];
         }
         Add(4, false, tunnels);

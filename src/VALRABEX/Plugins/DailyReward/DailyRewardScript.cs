@@ -178,7 +178,6 @@ namespace VALRABEX.Plugins.DailyReward
             // last claim, so TotalDays is a whole number; a shift by hours gives a fraction that
             // matches neither of the first two branches.
             TimeSpan daysPassed = now - lastDay;
-            var day = rewardDaysCount;
 
             // The last claim was yesterday. Claimed is cleared here, and a second check on the same
             // day offers the same reward again.
@@ -204,8 +203,7 @@ namespace VALRABEX.Plugins.DailyReward
             {
                 // Any other gap, e.g. 2 days or 1.5 days, restarts the streak at day 1 and offers
                 // that day's reward.
-                day = 1;
-                rewardDaysCount = day;
+                rewardDaysCount = 1;
                 isDailyRewardAvaliable = true;
             }
 
