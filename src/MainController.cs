@@ -91,7 +91,7 @@ public class MainController : MonoBehaviour
     {
         StaticData.Init();
 
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         revers_direction.OnClick += this.ChangeDirection;
         doors_button.OnClick += OpenDoors;

@@ -1,7 +1,7 @@
 // Stand-in for the rest of Unity's engine that the scripts call: audio, Animator, renderers and
 // meshes, lights, cameras, materials and render settings, sprites and textures, WWW, PlayerPrefs
-// (kept in a file), Application, Debug, Screen and JsonUtility. Nothing is drawn or heard: each
-// keeps the state that the scripts set and read.
+// (kept in a file), Application, Debug, Screen, SleepTimeout and JsonUtility. Nothing is drawn or
+// heard: each keeps the state that the scripts set and read.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -181,6 +181,11 @@ namespace UnityEngine
     public static class Screen
     {
         public static int sleepTimeout;
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
     }
 
     public static class JsonUtility
